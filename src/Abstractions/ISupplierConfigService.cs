@@ -1,0 +1,12 @@
+namespace RequestMiddleware.Cli.Abstractions
+{
+    /// <summary>
+    /// Vendor configuration is a single document, so get and remove take no key.
+    /// </summary>
+    public interface ISupplierConfigService
+    {
+        Task AddSuppierConfigs(string supplierConfig);
+        Task GetSuppierConfigs();
+        Task RemoveSuppierConfigs();
+    }
+}

@@ -1,0 +1,10 @@
+namespace RequestMiddleware.Cli.Abstractions
+{
+    /// <summary>
+    /// Receives credentials already serialized as JSON.
+    /// </summary>
+    public interface ISupplierCredentialsService
+    {
+        Task AddSuppierCredentials(string supplierCredentilas);
+    }
+}

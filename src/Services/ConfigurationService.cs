@@ -1,0 +1,113 @@
+using RequestMiddleware.Cli.Abstractions;
+using Microsoft.Extensions.Configuration;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+using RequestMiddleware.Cli.Configuration;
+using Configuration = RequestMiddleware.Cli.Configuration;
+using RequestMiddleware.Cli.Configuration.Enums;
+
+namespace RequestMiddleware.Cli.Services
+{
+    public class ConfigurationService : IConfigurationService
+    {
+        private readonly IConfiguration configuration;
+        private readonly string configPath;
+        public ConfigurationService(IConfiguration configuration, string configPath)
+        {
+            this.configuration = configuration;
+            this.configPath = configPath;
+        }
+
+        public async Task SetEnviornment(CLIEnvironment environment)
+        {
+            var json = JsonNode.Parse(await File.ReadAllTextAsync(configPath));
+            json["Environment"] = environment.ToString();
+            if (!Helper.IsProduction(environment))
+            {
+                AddQAConfigsJson(json, environment);
+            }
+            await File.WriteAllTextAsync(configPath, json.ToJsonString());
+            configuration["Environment"] = environment.ToString();
+        }
+
+        public string GetEnviornment()
+        {
+            return configuration.GetSection("Environment").Value;
+        }
+
+        public async Task SetAuthCredentials(SupplierAuthCredentials supplier)
+        {
+            string env = GetEnviornment();
+            supplier.ClientSecret = AesHelper.Encript(supplier.ClientSecret);
+            supplier.STAPIKey = AesHelper.Encript(supplier.STAPIKey);
+            supplier.AccessToken = AesHelper.Encript(supplier.AccessToken);
+            var json = JsonNode.Parse(await File.ReadAllTextAsync(configPath));
+            json[env]["Supplier"] = JsonSerializer.SerializeToNode(supplier);
+            await File.WriteAllTextAsync(configPath, json.ToJsonString());
+        }
+
+        public SupplierAuthCredentials? GetAuthCredentials()
+        {
+            var model = configuration.GetSection(GetEnviornment()).GetSection("Supplier").Get<SupplierAuthCredentials>();
+            if (model == null)
+            {
+                ConsoleHelper.WriteError("Unable to get supplier credentials");
+            }
+            return model;
+        }
+
+        public string? GetMiddlwareUrl()
+        {
+            var middlwareUrl = configuration.GetSection(GetEnviornment()).GetValue<string>("MiddlewareUrl");
+            if (middlwareUrl == null)
+            {
+                ConsoleHelper.WriteError("Unable to get middlware url");
+                return "";
+            }
+            return middlwareUrl;
+        }
+
+        public string? GetAccessTokenUrl()
+        {
+            var accessTokenUrl = configuration.GetSection(GetEnviornment()).GetValue<string>("AccessTokenUrl");
+            if (accessTokenUrl == null)
+            {
+                ConsoleHelper.WriteError("Unable to get accesstoken url");
+                return "";
+            }
+            return accessTokenUrl;
+        }
+
+        public bool UseInternalUrl()
+        {
+            var useInternal = configuration.GetSection(GetEnviornment()).GetValue<string>("Internal");
+            if (useInternal == null)
+            {
+                ConsoleHelper.WriteError("Unable to get Internal value");
+                return false;
+            }
+            return bool.Parse(useInternal);
+        }
+
+        public string? GetScope()
+        {
+            var scope = configuration.GetSection(GetEnviornment()).GetValue<string>("Scope");
+            if (scope == null)
+            {
+                ConsoleHelper.WriteError("Unable to get scope");
+                return "";
+            }
+            return scope;
+        }
+
+        private void AddQAConfigsJson(JsonNode? json, CLIEnvironment env)
+        {
+            string environmentKey = env.ToString();
+            var section = configuration.GetSection(environmentKey);
+            if (!section.Exists())
+            {
+                json[environmentKey] = Helper.GetEnvironmentJson(env);
+            }
+        }
+    }
+}

@@ -1,0 +1,35 @@
+using RequestMiddleware.Cli.Abstractions;
+using RequestMiddleware.Cli.Models;
+using System.Text.Json;
+using Configuration = RequestMiddleware.Cli.Configuration;
+
+namespace RequestMiddleware.Cli.Services
+{
+    public class PromotionConfigurationService : IPromotionConfigurationService
+    {
+        public readonly IHttpRequestService httpRequestService;
+        private readonly Configuration.SupplierAuthCredentials authCredentials;
+        private readonly string middlwareUrl;
+        public PromotionConfigurationService(IConfigurationService configuration, IHttpRequestService httpRequestService)
+        {
+            this.httpRequestService = httpRequestService;
+            authCredentials = configuration.GetAuthCredentials();
+            middlwareUrl = configuration.GetMiddlwareUrl();
+        }
+
+        public async Task Promote(ConfigurationPromotionModel model)
+        {
+            var urlBuilder = middlwareUrl + "/" + authCredentials.Name + "/promotion";
+            var json = JsonSerializer.Serialize(model);
+            var result = await httpRequestService.SendPostRequest(urlBuilder, json);
+            if (result != null && result.IsSuccessStatusCode)
+            {
+                ConsoleHelper.WriteSuccess("Promotion request has been successfully accepted.");
+            }
+            else
+            {
+                ConsoleHelper.WriteError("Unable to process promotion request.Please try again.");
+            }
+        }
+    }
+}
