@@ -1,5 +1,4 @@
 using RequestMiddleware.Cli.Configuration.Enums;
-using RequestMiddleware.Cli.Extensions;
 using System.CommandLine;
 using System.CommandLine.Help;
 

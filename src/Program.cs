@@ -13,7 +13,7 @@ using RequestMiddleware.Cli.Configuration;
 
 internal class Program
 {
-private static async Task Main(string[] args)
+private static async Task<int> Main(string[] args)
     {
         var builder = Host.CreateDefaultBuilder();
         var baseDirectory = AppDomain.CurrentDomain.BaseDirectory;
@@ -62,6 +62,6 @@ private static async Task Main(string[] args)
         var host = builder.Build();
 
         var commandsBuilderService = host.Services.GetRequiredService<CommandsBuilderService>();
-        await commandsBuilderService.Start(args);
+        return await commandsBuilderService.Start(args);
     }
 }

@@ -64,9 +64,7 @@ public class SupplierConfigService : ISupplierConfigService
         var hasRemoved = await this.httpRequestService.SendDeleteRequest(url);
         if (hasRemoved)
         {
-            // This success message says "Endpoint configs" although it removes the supplier-level
-            // config at the same route used by add and get.
-            ConsoleHelper.WriteSuccess("Endpoint configs have been successfully removed.");
+            ConsoleHelper.WriteSuccess("Vendor configs have been successfully removed.");
         }
         else
         {

@@ -119,9 +119,7 @@ public class SupplierTemplateService : ISupplierTemplateService
     private async Task GetTemplateData(string url, string endpoint, string fileName)
     {
         var response = await this.httpRequestServcie.SendGetRequest(url);
-        // Unlike the config service, there is no null check on the response here, so a null result
-        // would throw.
-        if (response.IsSuccessStatusCode)
+        if (response != null && response.IsSuccessStatusCode)
         {
             var content = await response.Content.ReadAsStringAsync();
             ConsoleHelper.WriteInfo($"'{endpoint}' {fileName} body.");
