@@ -73,6 +73,10 @@ public abstract class CliTest : IDisposable
     public void Dispose()
     {
         stubs.ForEach(stub => stub.Dispose());
+        foreach (var name in Environment.GetEnvironmentVariables().Keys.Cast<string>().Where(n => n.StartsWith("REQUESTMIDDLEWARE_")))
+        {
+            Environment.SetEnvironmentVariable(name, null);
+        }
         Directory.Delete(WorkDir, true);
     }
 
