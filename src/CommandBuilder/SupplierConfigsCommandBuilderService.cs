@@ -2,6 +2,7 @@ using System;
 using System.CommandLine;
 using System.Text.Json;
 using RequestMiddleware.Cli.Abstractions;
+using RequestMiddleware.Cli.Configuration;
 using RequestMiddleware.Cli.Models;
 
 namespace RequestMiddleware.Cli.CommandBuilder;
@@ -172,7 +173,7 @@ public class SupplierConfigsCommandBuilderService
 
     /// <summary>
     /// Uses the same options, defaults and OAuth2Authentication mappings as oauth2-config; only the
-    /// outer model type differs.
+    /// outer model type and the authorization-code Kind differ.
     /// </summary>
     private Command AddSupplierOAuth2CodeCommand()
     {
@@ -205,6 +206,7 @@ public class SupplierConfigsCommandBuilderService
                     BaseUrl = url,
                     Authentication = new OAuth2Authentication
                     {
+                        Kind = Constants.OAuth2AuthorizationCode,
                         ValueMappings = new[] { new OAuth2ValueMappings { OutputType = outputType, OutputKey = outputKey, InputKey = inputKey, AuthenticationKey = authkey, Prefix = prefix } }
                     }
                 };

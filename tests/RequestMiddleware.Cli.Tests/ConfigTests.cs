@@ -10,10 +10,10 @@ public class ConfigTests : CliTest
     {
         SignIn();
 
-        Assert.Contains("Vendor configs have been successfully added.", Output("vendor-config", "oauth2-config", "--url", "https://vendor.example/api/", "--inputkey", "AccessToken"));
+        Assert.Contains("Vendor configs have been successfully added.", Output("vendor-config", "oauth2code-config", "--url", "https://vendor.example/api/", "--inputkey", "AccessToken"));
         var stored = JsonNode.Parse(Output("vendor-config", "get"))!;
         Assert.Equal("https://vendor.example/api/", (string?)stored["BaseUrl"]);
-        Assert.Equal("OAuthClientCredentialsBasicBearer", (string?)stored["Authentication"]!["Kind"]);
+        Assert.Equal("OAuth2AuthorizationCode", (string?)stored["Authentication"]!["Kind"]);
         Assert.Equal("AccessToken", (string?)stored["Authentication"]!["ValueMappings"]![0]!["InputKey"]);
         Assert.Equal("Bearer ", (string?)stored["Authentication"]!["ValueMappings"]![0]!["Prefix"]);
 
