@@ -56,13 +56,18 @@ public class TemplateTests : CliTest
             Output("template", "add", "--path", WorkDir, "--endpoint", "orders", "--response"));
     }
 
-    [Fact]
-    public void Sandbox_WritesTheAnswerBesideTheRequest()
+    private void AddSandboxRequest()
     {
         SignIn();
         WriteFile("orders/Request.liquid", "{{ order.id }}");
         WriteFile("orders/Sandbox_Request.json", """{"order":{"id":7}}""");
         Output("template", "add", "--path", WorkDir, "--endpoint", "orders", "--request");
+    }
+
+    [Fact]
+    public void Sandbox_WritesTheAnswerBesideTheRequest()
+    {
+        AddSandboxRequest();
 
         Assert.Contains("'orders' sandbox response added", Output("sandbox", "--path", WorkDir, "--endpoint", "orders"));
 
@@ -74,10 +79,7 @@ public class TemplateTests : CliTest
     [Fact]
     public void SandboxProperties_ArePrintedAlone()
     {
-        SignIn();
-        WriteFile("orders/Request.liquid", "{{ order.id }}");
-        WriteFile("orders/Sandbox_Request.json", """{"order":{"id":7}}""");
-        Output("template", "add", "--path", WorkDir, "--endpoint", "orders", "--request");
+        AddSandboxRequest();
 
         var printed = Output("sandbox", "--path", WorkDir, "--endpoint", "orders", "--properties", "SourceRequest");
 
