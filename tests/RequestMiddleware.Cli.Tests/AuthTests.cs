@@ -5,9 +5,6 @@ namespace RequestMiddleware.Cli.Tests;
 
 public class AuthTests : CliTest
 {
-    private static string[] AuthCredentials(string secret, params string[] more) =>
-        new[] { "auth-credentials", "--name", "acme", "--clientId", Stub.ClientId, "--clientSecret", secret }.Concat(more).ToArray();
-
     [Fact]
     public void AcceptedPair_IsStoredForTheEnvironment()
     {

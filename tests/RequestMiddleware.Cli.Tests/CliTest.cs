@@ -54,20 +54,17 @@ public abstract class CliTest : IDisposable
         return path;
     }
 
+    protected static string[] AuthCredentials(string secret, params string[] more) =>
+        new[] { "auth-credentials", "--name", "acme", "--clientId", Stub.ClientId, "--clientSecret", secret }.Concat(more).ToArray();
+
     /// <summary>Starts a stand-in, with a new signing key, and points the CLI at it.</summary>
-    protected Stub StartStub(int tokenLifetimeSeconds = 3600)
-    {
-        var stub = new Stub(tokenLifetimeSeconds);
-        stubs.Add(stub);
-        return stub;
-    }
+    protected void StartStub(int tokenLifetimeSeconds = 3600) => stubs.Add(new Stub(tokenLifetimeSeconds));
 
     /// <summary>Starts a stand-in and stores the credentials it accepts for Integration.</summary>
     protected void SignIn(int tokenLifetimeSeconds = 3600)
     {
         StartStub(tokenLifetimeSeconds);
-        Assert.Contains("Auth credentials have been successfully added", Output(
-            "auth-credentials", "--name", "acme", "--clientId", Stub.ClientId, "--clientSecret", Stub.ClientSecret, "--apikey", "key"));
+        Assert.Contains("Auth credentials have been successfully added", Output(AuthCredentials(Stub.ClientSecret, "--apikey", "key")));
     }
 
     public void Dispose()

@@ -72,7 +72,7 @@ public class ConfigTests : CliTest
         Assert.Contains("Promotion request has been successfully accepted.", Output("promote", "--endpoint", "orders", "--include-endpoint"));
 
         Output("environment", "set", "Production");
-        Output("auth-credentials", "--name", "acme", "--clientId", Stub.ClientId, "--clientSecret", Stub.ClientSecret, "--apikey", "key");
+        Output(AuthCredentials(Stub.ClientSecret, "--apikey", "key"));
         Assert.Contains("https://vendor.example/orders", Output("endpoint-config", "get", "--endpoint", "orders"));
     }
 
