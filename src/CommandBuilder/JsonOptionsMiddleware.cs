@@ -63,12 +63,12 @@ public static class JsonOptionsMiddleware
     }
 
     /// <summary>
-    /// Rebuilds the command line as text from the original tokens plus one "alias value" pair per
+    /// Rebuilds the command line from the original tokens plus one "alias value" pair per
     /// matching JSON property, then reparses it.
     /// </summary>
     private static void AddNewOptions(InvocationContext context, JObject rootObject)
     {
-        var linearCommand = new System.Text.StringBuilder();
+        var linearCommand = new List<string>();
         var providedOptionAliases = new HashSet<string>();
 
         // Original tokens are kept first, including --json itself, so the reparse still sees the
@@ -80,8 +80,7 @@ public static class JsonOptionsMiddleware
                 providedOptionAliases.Add(token.Value);
             }
 
-            linearCommand.Append(token.Value);
-            linearCommand.Append(' ');
+            linearCommand.Add(token.Value);
         }
 
         // Options already typed on the command line are excluded, so command-line values win over
@@ -98,16 +97,13 @@ public static class JsonOptionsMiddleware
             if (nameOptionPair.ContainsKey(propName))
             {
                 var option = nameOptionPair[propName];
-                linearCommand.Append(option.Aliases.First());
-                linearCommand.Append(' ');
-                linearCommand.Append(CliFormat(property));
-                linearCommand.Append(' ');
+                linearCommand.Add(option.Aliases.First());
+                linearCommand.Add(CliFormat(property));
             }
         }
 
-        // Joining with spaces and reparsing means string values that contain spaces split into
-        // separate tokens.
-        context.ParseResult = context.Parser.Parse(linearCommand.ToString());
+        // The tokens are reparsed as they are, so values that contain spaces stay whole.
+        context.ParseResult = context.Parser.Parse(linearCommand);
     }
 
     /// <summary>
