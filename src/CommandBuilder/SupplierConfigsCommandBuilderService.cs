@@ -62,7 +62,7 @@ public class SupplierConfigsCommandBuilderService
 
         var authKeyOption = new Option<string>("--authkey", () => "AuthorizationValue");
 
-        var prefixOption = new Option<string>("--prefix", () => "Basic");
+        var prefixOption = new Option<string>("--prefix", () => "Basic ");
 
         var command = new Command("basic-config", "Add vendor basic configs");
 
@@ -103,8 +103,7 @@ public class SupplierConfigsCommandBuilderService
 
         var authKeyOption = new Option<string>("--authkey", () => "Token");
 
-        // The trailing space in "Bearer " is part of the default prefix, whereas the basic prefix
-        // "Basic" has none.
+        // The trailing space in "Bearer " is part of the default prefix, as in "Basic ".
         var prefixOption = new Option<string>("--prefix", () => "Bearer ");
 
         var command = new Command("oauth2-config", "Add vendor oAuth2 configs");

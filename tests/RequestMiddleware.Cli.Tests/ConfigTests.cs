@@ -10,6 +10,9 @@ public class ConfigTests : CliTest
     {
         SignIn();
 
+        Output("vendor-config", "basic-config", "--url", "https://vendor.example/api/");
+        Assert.Equal("Basic ", (string?)JsonNode.Parse(Output("vendor-config", "get"))!["Authentication"]!["ValueMappings"]![0]!["Prefix"]);
+
         Assert.Contains("Vendor configs have been successfully added.", Output("vendor-config", "oauth2code-config", "--url", "https://vendor.example/api/", "--inputkey", "AccessToken"));
         var stored = JsonNode.Parse(Output("vendor-config", "get"))!;
         Assert.Equal("https://vendor.example/api/", (string?)stored["BaseUrl"]);
@@ -87,6 +90,10 @@ public class ConfigTests : CliTest
 
         Output("endpoint-config", "add", "--json", file, "--url", "https://typed.example/");
         Assert.Contains("https://typed.example/", Output("endpoint-config", "get", "--json", file));
+
+        var raw = WriteFile("my endpoints/orders.json", """{"url":"https://raw.example/"}""");
+        Output("endpoint-config", "add", "--json", WriteFile("raw.json", $$"""{"endpoint":"orders","raw":"{{raw}}"}"""));
+        Assert.Contains("https://raw.example/", Output("endpoint-config", "get", "--endpoint", "orders"));
     }
 
     [Fact]
