@@ -29,7 +29,7 @@ namespace RequestMiddleware.Cli.Services
         {
             var auth = configurationService.GetAuthCredentials();
             var tokenUrl = configurationService.GetAccessTokenUrl();
-            return await GetAccessToken(auth.ClientId, AesHelper.Decrypt(auth.ClientSecret), tokenUrl);
+            return auth == null ? "" : await GetAccessToken(auth.ClientId, AesHelper.Decrypt(auth.ClientSecret), tokenUrl);
         }
 
         private async Task<string> GetAccessToken(string clientId, string clientSecret, string tokenUrl)
@@ -60,9 +60,9 @@ namespace RequestMiddleware.Cli.Services
             var supplier = configurationService.GetAuthCredentials();
             if (UseStAppKey())
             {
-                httpClient.DefaultRequestHeaders.Add("ST-APP-Key", AesHelper.Decrypt(supplier.STAPIKey));
+                httpClient.DefaultRequestHeaders.Add("ST-APP-Key", AesHelper.Decrypt(supplier?.STAPIKey));
             }
-            var accessToken = AesHelper.Decrypt(supplier.AccessToken);
+            var accessToken = AesHelper.Decrypt(supplier?.AccessToken);
             if (string.IsNullOrEmpty(accessToken))
             {
                 return "Unauthorized access. Please add or reconfigure clientId, clientSecret or apiKey using 'auth-credentials' command.";
@@ -72,6 +72,10 @@ namespace RequestMiddleware.Cli.Services
             if (requestToken || isTokenInvalid)
             {
                 accessToken = await GetAccessToken();
+                if (string.IsNullOrEmpty(accessToken))
+                {
+                    return "Unauthorized access. Please add or reconfigure clientId, clientSecret or apiKey using 'auth-credentials' command.";
+                }
             }
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
             return string.Empty;

@@ -47,6 +47,9 @@ public class AuthTests : CliTest
 
         Assert.Contains(Constants.UNAUTHORIZED_ERROR, printed);
         Assert.Contains("Unable to get 'orders' request body", printed);
+
+        File.WriteAllText(ConfigPath, """{"Environment":"Integration","Integration":{},"Production":{}}""");
+        Assert.Contains(Constants.UNAUTHORIZED_ERROR, Output("vendor-config", "get"));
     }
 
     [Fact]
