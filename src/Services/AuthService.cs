@@ -29,7 +29,7 @@ namespace RequestMiddleware.Cli.Services
         {
             var auth = configurationService.GetAuthCredentials();
             var tokenUrl = configurationService.GetAccessTokenUrl();
-            return auth == null ? "" : await GetAccessToken(auth.ClientId, AesHelper.Decrypt(auth.ClientSecret), tokenUrl);
+            return await GetAccessToken(auth.ClientId, AesHelper.Decrypt(auth.ClientSecret), tokenUrl);
         }
 
         private async Task<string> GetAccessToken(string clientId, string clientSecret, string tokenUrl)
@@ -60,9 +60,9 @@ namespace RequestMiddleware.Cli.Services
             var supplier = configurationService.GetAuthCredentials();
             if (UseStAppKey())
             {
-                httpClient.DefaultRequestHeaders.Add("ST-APP-Key", AesHelper.Decrypt(supplier?.STAPIKey));
+                httpClient.DefaultRequestHeaders.Add("ST-APP-Key", AesHelper.Decrypt(supplier.STAPIKey));
             }
-            var accessToken = AesHelper.Decrypt(supplier?.AccessToken);
+            var accessToken = AesHelper.Decrypt(supplier.AccessToken);
             if (string.IsNullOrEmpty(accessToken))
             {
                 return "Unauthorized access. Please add or reconfigure clientId, clientSecret or apiKey using 'auth-credentials' command.";
@@ -74,7 +74,7 @@ namespace RequestMiddleware.Cli.Services
                 accessToken = await GetAccessToken();
                 if (string.IsNullOrEmpty(accessToken))
                 {
-                    return "Unauthorized access. Please add or reconfigure clientId, clientSecret or apiKey using 'auth-credentials' command.";
+                    return Constants.UNAUTHORIZED_ERROR;
                 }
             }
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);

@@ -46,14 +46,14 @@ namespace RequestMiddleware.Cli.Services
             await File.WriteAllTextAsync(configPath, json.ToJsonString());
         }
 
-        public SupplierAuthCredentials? GetAuthCredentials()
+        public SupplierAuthCredentials GetAuthCredentials()
         {
             var model = configuration.GetSection(GetEnviornment()).GetSection("Supplier").Get<SupplierAuthCredentials>();
             if (model == null)
             {
                 ConsoleHelper.WriteError("Unable to get supplier credentials");
             }
-            return model;
+            return model ?? new SupplierAuthCredentials();
         }
 
         public string? GetMiddlwareUrl()

@@ -19,7 +19,7 @@ namespace RequestMiddleware.Cli.Services
         }
         public async Task AddEndpointConfig(string endpoint, string json)
         {
-            var urlBuilder = middlwareUrl + "/" + authCredentials?.Name + "/endpoints/" + endpoint + "/config";
+            var urlBuilder = middlwareUrl + "/" + authCredentials.Name + "/endpoints/" + endpoint + "/config";
             var success = await httpRequestService.SendPutRequest(urlBuilder, json);
             if (success)
             {
@@ -33,7 +33,7 @@ namespace RequestMiddleware.Cli.Services
 
         public async Task GetEndpointConfig(string endpoint)
         {
-            var urlBuilder = middlwareUrl + "/" + authCredentials?.Name + "/endpoints/" + endpoint + "/config";
+            var urlBuilder = middlwareUrl + "/" + authCredentials.Name + "/endpoints/" + endpoint + "/config";
             var result = await httpRequestService.SendGetRequest(urlBuilder);
             if (result != null && result.IsSuccessStatusCode)
             {
@@ -47,7 +47,7 @@ namespace RequestMiddleware.Cli.Services
 
         public async Task RemoveEndpointConfig(string endpoint)
         {
-            var urlBuilder = middlwareUrl + "/" + authCredentials?.Name + "/endpoints/" + endpoint + "/config";
+            var urlBuilder = middlwareUrl + "/" + authCredentials.Name + "/endpoints/" + endpoint + "/config";
             var result = await httpRequestService.SendDeleteRequest(urlBuilder);
             if (result)
             {

@@ -19,7 +19,7 @@ namespace RequestMiddleware.Cli.Services
 
         public async Task Promote(ConfigurationPromotionModel model)
         {
-            var urlBuilder = middlwareUrl + "/" + authCredentials?.Name + "/promotion";
+            var urlBuilder = middlwareUrl + "/" + authCredentials.Name + "/promotion";
             var json = JsonSerializer.Serialize(model);
             var result = await httpRequestService.SendPostRequest(urlBuilder, json);
             if (result != null && result.IsSuccessStatusCode)

@@ -20,7 +20,7 @@ public class SandboxService : ISandboxService
 
     public async Task SendSandboxRequest(string path, string endpoint, Configuration_Enums.SandboxResponseProperties[]? properties = null)
     {
-        string sendUrl = $"{middlwareUrl}/{authCredentials?.Name}/endpoints/{endpoint}/sandbox";
+        string sendUrl = $"{middlwareUrl}/{authCredentials.Name}/endpoints/{endpoint}/sandbox";
         string errorMessage = $"Unable to get sendbox request for '{endpoint}'.";
 
         try

@@ -23,7 +23,7 @@ public class SupplierCredentialsService : ISupplierCredentialsService
     public async Task AddSuppierCredentials(string supplierCredentials)
     {
         // The route is the supplier name plus "/credentials".
-        var url = this.middlwareUrl + "/" + this.authCredentials?.Name + "/credentials";
+        var url = this.middlwareUrl + "/" + this.authCredentials.Name + "/credentials";
         // The credentials string is forwarded unchanged as JSON; nothing is checked before
         // sending.
         var hasAdded = await this.httpRequestServcie.SendPutRequest(url, supplierCredentials, "application/json");

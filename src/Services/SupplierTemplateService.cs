@@ -145,7 +145,7 @@ public class SupplierTemplateService : ISupplierTemplateService
     /// </summary>
     private string GetUrl(string endpoint)
     {
-        return $"{this.middlwareUrl}/{this.supplierCredentials?.Name}/endpoints/{endpoint}";
+        return $"{this.middlwareUrl}/{this.supplierCredentials.Name}/endpoints/{endpoint}";
     } 
     #endregion
 }
