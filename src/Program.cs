@@ -42,7 +42,7 @@ private static async Task<int> Main(string[] args)
             // Removing the handler builder filters drops those the client factory registers by
             // default, such as its request logging, from every created HttpClient.
             services.RemoveAll<Microsoft.Extensions.Http.IHttpMessageHandlerBuilderFilter>(); 
-            services.AddTransient<IHttpRequestService, HttpRequestServcie>();
+            services.AddTransient<IHttpRequestService, HttpRequestService>();
             services.AddTransient<IAuthService, AuthService>();
             services.AddTransient<IConfigurationService>(c =>
             {

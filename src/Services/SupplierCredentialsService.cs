@@ -8,16 +8,16 @@ namespace RequestMiddleware.Cli.Services;
 /// </summary>
 public class SupplierCredentialsService : ISupplierCredentialsService
 {
-   private readonly IHttpRequestService httpRequestServcie;
+   private readonly IHttpRequestService httpRequestService;
    private readonly SupplierAuthCredentials authCredentials;
    private readonly string middlwareUrl;
 
-    public SupplierCredentialsService(IConfigurationService configuration, IHttpRequestService httpRequestServcie)
+    public SupplierCredentialsService(IConfigurationService configuration, IHttpRequestService httpRequestService)
     {
         // Credentials and base URL are captured at construction, as in the config service.
         this.authCredentials = configuration.GetAuthCredentials();
         this.middlwareUrl = configuration.GetMiddlwareUrl();
-        this.httpRequestServcie = httpRequestServcie;
+        this.httpRequestService = httpRequestService;
     }
 
     public async Task AddSuppierCredentials(string supplierCredentials)
@@ -26,7 +26,7 @@ public class SupplierCredentialsService : ISupplierCredentialsService
         var url = this.middlwareUrl + "/" + this.authCredentials.Name + "/credentials";
         // The credentials string is forwarded unchanged as JSON; nothing is checked before
         // sending.
-        var hasAdded = await this.httpRequestServcie.SendPutRequest(url, supplierCredentials, "application/json");
+        var hasAdded = await this.httpRequestService.SendPutRequest(url, supplierCredentials, "application/json");
         if (hasAdded)
         {
             ConsoleHelper.WriteSuccess("Vendor credentials have been successfully added.");

@@ -9,13 +9,13 @@ namespace RequestMiddleware.Cli.Services;
 /// </summary>
 public class SupplierTemplateService : ISupplierTemplateService
 {
-    private readonly IHttpRequestService httpRequestServcie;
+    private readonly IHttpRequestService httpRequestService;
     private readonly SupplierAuthCredentials supplierCredentials;
     private readonly string middlwareUrl;
 
-    public SupplierTemplateService(IHttpRequestService httpRequestServcie, IConfigurationService configuration)
+    public SupplierTemplateService(IHttpRequestService httpRequestService, IConfigurationService configuration)
     {
-        this.httpRequestServcie = httpRequestServcie;
+        this.httpRequestService = httpRequestService;
         this.supplierCredentials = configuration.GetAuthCredentials();
         this.middlwareUrl = configuration.GetMiddlwareUrl();
     }
@@ -102,7 +102,7 @@ public class SupplierTemplateService : ISupplierTemplateService
             }
             // Templates are sent as text/plain so the liquid body travels as raw text rather than
             // JSON.
-            var hasAdded = await this.httpRequestServcie.SendPutRequest(url, body, "text/plain");
+            var hasAdded = await this.httpRequestService.SendPutRequest(url, body, "text/plain");
             if (hasAdded)
             {
                 ConsoleHelper.WriteSuccess($"'{endpoint}' {fileName} body  successfully added to middleware.");
@@ -118,7 +118,7 @@ public class SupplierTemplateService : ISupplierTemplateService
 
     private async Task GetTemplateData(string url, string endpoint, string fileName)
     {
-        var response = await this.httpRequestServcie.SendGetRequest(url);
+        var response = await this.httpRequestService.SendGetRequest(url);
         if (response != null && response.IsSuccessStatusCode)
         {
             var content = await response.Content.ReadAsStringAsync();
@@ -131,7 +131,7 @@ public class SupplierTemplateService : ISupplierTemplateService
 
     private async Task DeleteTemplateData(string url, string endpoint, string fileName)
     {
-        var hasRemoved = await this.httpRequestServcie.SendDeleteRequest(url);
+        var hasRemoved = await this.httpRequestService.SendDeleteRequest(url);
         if (hasRemoved)
         {
             ConsoleHelper.WriteSuccess($"'{endpoint}' {fileName} body  successfully removed from middleware.");

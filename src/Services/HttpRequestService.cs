@@ -4,11 +4,11 @@ using System.Text;
 
 namespace RequestMiddleware.Cli.Services
 {
-    public class HttpRequestServcie : IHttpRequestService
+    public class HttpRequestService : IHttpRequestService
     {
         private readonly IHttpClientFactory httpClientFactory;
         private readonly IAuthService authService;
-        public HttpRequestServcie(IHttpClientFactory httpClientFactory, IAuthService authService)
+        public HttpRequestService(IHttpClientFactory httpClientFactory, IAuthService authService)
         {
             this.httpClientFactory = httpClientFactory;
             this.authService = authService;
