@@ -5,7 +5,7 @@ namespace RequestMiddleware.Cli;
 public static class AesHelper
 {
     public const string Key = "AES_KEY_PLACEHOLDER_0000000000000000";
-    public static string Encript(string text)
+    public static string Encrypt(string text)
     {
         if (string.IsNullOrEmpty(text))
         {

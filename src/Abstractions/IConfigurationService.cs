@@ -14,12 +14,12 @@ namespace RequestMiddleware.Cli.Abstractions
         /// to be used for building url path in the future.
         /// </summary>
         /// <param name="environment"></param>
-        Task SetEnviornment(CLIEnvironment environment);
+        Task SetEnvironment(CLIEnvironment environment);
         /// <summary>
         /// Reads the set environment from storage having the name <seealso cref="Settings.ENVIRONMENT"/>.
         /// </summary>
         /// <returns></returns>
-        string GetEnviornment();
+        string GetEnvironment();
         /// <summary>
         /// Adds <see cref="SupplierAuthCredentials"/> to internal storage.
         /// </summary>
@@ -31,7 +31,7 @@ namespace RequestMiddleware.Cli.Abstractions
         /// <summary>
         /// Gets configured middlware url for the <see cref="CLIEnvironment"/>.
         /// </summary>
-        string GetMiddlwareUrl();
+        string GetMiddlewareUrl();
         /// <summary>
         /// Gets configured access token url for the <see cref="CLIEnvironment"/>.
         /// </summary>

@@ -5,8 +5,8 @@ namespace RequestMiddleware.Cli.Abstractions
     /// </summary>
     public interface ISupplierConfigService
     {
-        Task AddSuppierConfigs(string supplierConfig);
-        Task GetSuppierConfigs();
-        Task RemoveSuppierConfigs();
+        Task AddSupplierConfigs(string supplierConfig);
+        Task GetSupplierConfigs();
+        Task RemoveSupplierConfigs();
     }
 }

@@ -5,6 +5,6 @@ namespace RequestMiddleware.Cli.Abstractions
     /// </summary>
     public interface ISupplierCredentialsService
     {
-        Task AddSuppierCredentials(string supplierCredentilas);
+        Task AddSupplierCredentials(string supplierCredentials);
     }
 }

@@ -8,11 +8,11 @@ namespace RequestMiddleware.Cli.Abstractions
     {
         Task AddRequestTemplate(string endpoint, string file);
         Task GetRequestTemplate(string endpoint);
-        Task DeleteRequestTemplate(string url);
+        Task DeleteRequestTemplate(string endpoint);
 
         Task AddResponseTemplate(string endpoint, string file);
         Task GetResponseTemplate(string endpoint);
-        Task DeleteResponseTemplate(string url);
+        Task DeleteResponseTemplate(string endpoint);
 
         Task AddErrorResponseTemplate(string endpoint, string file);
         Task GetErrorResponseTemplate(string endpoint);

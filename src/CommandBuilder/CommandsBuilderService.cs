@@ -45,7 +45,7 @@ public class CommandsBuilderService
     public async Task<int> Start(string[] args)
     {
         var rootCommand = new RootCommand("request-middleware");
-        rootCommand.AddCommand(AddEnviornmentCommand());
+        rootCommand.AddCommand(AddEnvironmentCommand());
         rootCommand.AddCommand(AddAuthCredentialsCommand());
         rootCommand.AddCommand(configsCommandsBuilder.AddSupplierConfigCommand());
         rootCommand.AddCommand(endpointCommandsBuilder.AddEndpointConfigCommands());
@@ -62,28 +62,28 @@ public class CommandsBuilderService
         // handlers here print errors but still return normally.
         return await commandLine.Build().InvokeAsync(args);
     }
-    private Command AddEnviornmentCommand()
+    private Command AddEnvironmentCommand()
     {
         var envCommand = new Command("environment", "Set and Get environment.");
 
         // Parsed as an enum, so a value that is not a CLIEnvironment member fails at parse time
         // and the handler never runs.
         var environment = new Argument<CLIEnvironment>("environment");
-        var setEvinronment = new Command("set", "Set environment");
-        setEvinronment.Add(environment);
+        var setEnvironment = new Command("set", "Set environment");
+        setEnvironment.Add(environment);
 
-        envCommand.Add(setEvinronment);
+        envCommand.Add(setEnvironment);
         
-        var getEvinronment = new Command("get", "Get environment");
+        var getEnvironment = new Command("get", "Get environment");
 
-        setEvinronment.SetHandler(async (CLIEnvironment env) => {
-            await configurationService.SetEnviornment(env);
+        setEnvironment.SetHandler(async (CLIEnvironment env) => {
+            await configurationService.SetEnvironment(env);
         }, environment);
 
-        getEvinronment.SetHandler(() => {
-            ConsoleHelper.WriteSuccess(configurationService.GetEnviornment());
+        getEnvironment.SetHandler(() => {
+            ConsoleHelper.WriteSuccess(configurationService.GetEnvironment());
         });
-        envCommand.AddCommand(getEvinronment);
+        envCommand.AddCommand(getEnvironment);
         return envCommand;
     }
     
@@ -116,7 +116,7 @@ public class CommandsBuilderService
         {
             // The API key is demanded only when the stored environment is production and the
             // internal URL is not in use; every other setup accepts the command without --apikey.
-            if (Helper.IsProduction(Helper.GetCLIEnvironment(configurationService.GetEnviornment())) 
+            if (Helper.IsProduction(Helper.GetCLIEnvironment(configurationService.GetEnvironment())) 
                 && !configurationService.UseInternalUrl() 
                 && string.IsNullOrEmpty(apiKey))
             {

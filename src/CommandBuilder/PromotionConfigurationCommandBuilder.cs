@@ -44,13 +44,13 @@ public class PromotionConfigurationCommandBuilder
         // Handler parameters bind by position, so their order must match the option arguments
         // passed after the lambda.
         command.SetHandler(
-            async (includeAllConfigurations, includeAllTemplates, includeRootVendorConfigurtaon, endpoint) =>
+            async (includeAllConfigurations, includeAllTemplates, includeRootVendorConfiguration, endpoint) =>
             {
                 var model = new ConfigurationPromotionModel()
                 {
                     IncludeAllTemplates = includeAllTemplates,
                     IncludeAllConfigurations = includeAllConfigurations,
-                    IncludeRootVendorConfiguration = includeRootVendorConfigurtaon,
+                    IncludeRootVendorConfiguration = includeRootVendorConfiguration,
                     Endpoints = new List<EndpointPromotionModel>() { endpoint }
                 };
 

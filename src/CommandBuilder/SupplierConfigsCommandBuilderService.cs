@@ -35,7 +35,7 @@ public class SupplierConfigsCommandBuilderService
             if (!success)
                 return;
 
-            await supplierConfig.AddSuppierConfigs(json);
+            await supplierConfig.AddSupplierConfigs(json);
         }, rawOption);
 
         // Each subcommand builds a model for one authentication type, serializes it with
@@ -45,7 +45,7 @@ public class SupplierConfigsCommandBuilderService
         command.AddCommand(AddSupplierApiKeyCommand());
         command.AddCommand(AddSupplierOAuth2CodeCommand());
         command.AddCommand(VendorConfigGetCommand());
-        command.AddCommand(VednorConfigRemoveCommand());
+        command.AddCommand(VendorConfigRemoveCommand());
 
         return command;
     }
@@ -84,7 +84,7 @@ public class SupplierConfigsCommandBuilderService
                     }
                 };
 
-                await this.supplierConfig.AddSuppierConfigs(JsonSerializer.Serialize(model));
+                await this.supplierConfig.AddSupplierConfigs(JsonSerializer.Serialize(model));
             },
             urlOption, headersOption, authKeyOption, bodyOption, prefixOption);
 
@@ -127,7 +127,7 @@ public class SupplierConfigsCommandBuilderService
                     }
                 };
 
-                await this.supplierConfig.AddSuppierConfigs(JsonSerializer.Serialize(model));
+                await this.supplierConfig.AddSupplierConfigs(JsonSerializer.Serialize(model));
             },
             urlOption, outputTypeOption, outputKeyOption, inputKeyOption, authKeyOption, prefixOption);
 
@@ -163,7 +163,7 @@ public class SupplierConfigsCommandBuilderService
                     }
                 };
 
-                await this.supplierConfig.AddSuppierConfigs(JsonSerializer.Serialize(model));
+                await this.supplierConfig.AddSupplierConfigs(JsonSerializer.Serialize(model));
             },
             urlOption, authKeyOption, outputTypeOption, outputKeyOption);
 
@@ -210,7 +210,7 @@ public class SupplierConfigsCommandBuilderService
                     }
                 };
 
-                await this.supplierConfig.AddSuppierConfigs(JsonSerializer.Serialize(model));
+                await this.supplierConfig.AddSupplierConfigs(JsonSerializer.Serialize(model));
             },
             urlOption, outputTypeOption, outputKeyOption, inputKeyOption, authKeyOption, prefixOption);
 
@@ -222,16 +222,16 @@ public class SupplierConfigsCommandBuilderService
         var command = new Command("get", "get vendor configs");
 
         // Takes no options; it only forwards to the service.
-        command.SetHandler(async () => await this.supplierConfig.GetSuppierConfigs());
+        command.SetHandler(async () => await this.supplierConfig.GetSupplierConfigs());
 
         return command;
     }
 
-    private Command VednorConfigRemoveCommand()
+    private Command VendorConfigRemoveCommand()
     {
         var command = new Command("remove", "remove vendor configs");
 
-        command.SetHandler(async () => await this.supplierConfig.RemoveSuppierConfigs());
+        command.SetHandler(async () => await this.supplierConfig.RemoveSupplierConfigs());
 
         return command;
     }

@@ -7,7 +7,7 @@ namespace RequestMiddleware.Cli.CommandBuilder
 {
     /// <summary>
     /// Builds the "vendor-credentials" command tree. Each subcommand serializes one credentials
-    /// model to JSON and passes it to the same AddSuppierCredentials call that the raw-file path
+    /// model to JSON and passes it to the same AddSupplierCredentials call that the raw-file path
     /// uses.
     /// </summary>
     public class SupplierCredentialsCommandBuilderService
@@ -37,13 +37,12 @@ namespace RequestMiddleware.Cli.CommandBuilder
 
                 // The helper reports its own error using the given message. The handler only
                 // checks the flag.
-                var (content, isValidJson) = await Helper.TryReadFromFile(raw.FullName, $"Unable to add vendor credentials.");
+                var (content, isSuccess) = await Helper.TryReadFromFile(raw.FullName, $"Unable to add vendor credentials.");
 
-                // Nothing is sent for a file that is not valid JSON, so the middleware never
-                // receives a partial or malformed payload.
-                if (isValidJson == false) return; // invalid json file
+                // Nothing is sent for a file that can't be read.
+                if (isSuccess == false) return;
 
-                await supplierCredentials.AddSuppierCredentials(content);
+                await supplierCredentials.AddSupplierCredentials(content);
             }, credentialsOption);
 
             credentialsCommand.AddCommand(AddOAuth2Command());
@@ -86,7 +85,7 @@ namespace RequestMiddleware.Cli.CommandBuilder
                     }
                 };
 
-                await supplierCredentials.AddSuppierCredentials(JsonSerializer.Serialize(basic));
+                await supplierCredentials.AddSupplierCredentials(JsonSerializer.Serialize(basic));
             },
             hostsOption,
             user,
@@ -121,7 +120,7 @@ namespace RequestMiddleware.Cli.CommandBuilder
                     }
                 };
 
-                await supplierCredentials.AddSuppierCredentials(JsonSerializer.Serialize(apiKeyValue));
+                await supplierCredentials.AddSupplierCredentials(JsonSerializer.Serialize(apiKeyValue));
             },
             hostsOption,
             apiKeyOption);
@@ -162,7 +161,7 @@ namespace RequestMiddleware.Cli.CommandBuilder
                     }
                 };
 
-                await supplierCredentials.AddSuppierCredentials(JsonSerializer.Serialize(oauth2));
+                await supplierCredentials.AddSupplierCredentials(JsonSerializer.Serialize(oauth2));
             },
             hostsOption,
             tokenOption,
@@ -207,7 +206,7 @@ namespace RequestMiddleware.Cli.CommandBuilder
                     }
                 };
 
-                await supplierCredentials.AddSuppierCredentials(JsonSerializer.Serialize(oauth2));
+                await supplierCredentials.AddSupplierCredentials(JsonSerializer.Serialize(oauth2));
             },
             hostsOption,
             tokenOption,

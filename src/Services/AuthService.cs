@@ -67,8 +67,8 @@ namespace RequestMiddleware.Cli.Services
             {
                 return "Unauthorized access. Please add or reconfigure clientId, clientSecret or apiKey using 'auth-credentials' command.";
             }
-            var monojwt = new JwtSecurityToken(accessToken);
-            bool isTokenInvalid = DateTime.UtcNow > monojwt.ValidTo;
+            var jwt = new JwtSecurityToken(accessToken);
+            bool isTokenInvalid = DateTime.UtcNow > jwt.ValidTo;
             if (requestToken || isTokenInvalid)
             {
                 accessToken = await GetAccessToken();
@@ -83,7 +83,7 @@ namespace RequestMiddleware.Cli.Services
 
         private bool UseStAppKey()
         {
-            return Helper.IsProduction(Helper.GetCLIEnvironment(configurationService.GetEnviornment())) && !configurationService.UseInternalUrl();
+            return Helper.IsProduction(Helper.GetCLIEnvironment(configurationService.GetEnvironment())) && !configurationService.UseInternalUrl();
         }
     }
 }

@@ -18,7 +18,7 @@ namespace RequestMiddleware.Cli.Services
             this.configPath = configPath;
         }
 
-        public async Task SetEnviornment(CLIEnvironment environment)
+        public async Task SetEnvironment(CLIEnvironment environment)
         {
             var json = JsonNode.Parse(await File.ReadAllTextAsync(configPath));
             json["Environment"] = environment.ToString();
@@ -30,17 +30,17 @@ namespace RequestMiddleware.Cli.Services
             configuration["Environment"] = environment.ToString();
         }
 
-        public string GetEnviornment()
+        public string GetEnvironment()
         {
             return configuration.GetSection("Environment").Value;
         }
 
         public async Task SetAuthCredentials(SupplierAuthCredentials supplier)
         {
-            string env = GetEnviornment();
-            supplier.ClientSecret = AesHelper.Encript(supplier.ClientSecret);
-            supplier.STAPIKey = AesHelper.Encript(supplier.STAPIKey);
-            supplier.AccessToken = AesHelper.Encript(supplier.AccessToken);
+            string env = GetEnvironment();
+            supplier.ClientSecret = AesHelper.Encrypt(supplier.ClientSecret);
+            supplier.STAPIKey = AesHelper.Encrypt(supplier.STAPIKey);
+            supplier.AccessToken = AesHelper.Encrypt(supplier.AccessToken);
             var json = JsonNode.Parse(await File.ReadAllTextAsync(configPath));
             json[env]["Supplier"] = JsonSerializer.SerializeToNode(supplier);
             await File.WriteAllTextAsync(configPath, json.ToJsonString());
@@ -48,7 +48,7 @@ namespace RequestMiddleware.Cli.Services
 
         public SupplierAuthCredentials GetAuthCredentials()
         {
-            var model = configuration.GetSection(GetEnviornment()).GetSection("Supplier").Get<SupplierAuthCredentials>();
+            var model = configuration.GetSection(GetEnvironment()).GetSection("Supplier").Get<SupplierAuthCredentials>();
             if (model == null)
             {
                 ConsoleHelper.WriteError("Unable to get supplier credentials");
@@ -56,20 +56,20 @@ namespace RequestMiddleware.Cli.Services
             return model ?? new SupplierAuthCredentials();
         }
 
-        public string? GetMiddlwareUrl()
+        public string? GetMiddlewareUrl()
         {
-            var middlwareUrl = configuration.GetSection(GetEnviornment()).GetValue<string>("MiddlewareUrl");
-            if (middlwareUrl == null)
+            var middlewareUrl = configuration.GetSection(GetEnvironment()).GetValue<string>("MiddlewareUrl");
+            if (middlewareUrl == null)
             {
                 ConsoleHelper.WriteError("Unable to get middlware url");
                 return "";
             }
-            return middlwareUrl;
+            return middlewareUrl;
         }
 
         public string? GetAccessTokenUrl()
         {
-            var accessTokenUrl = configuration.GetSection(GetEnviornment()).GetValue<string>("AccessTokenUrl");
+            var accessTokenUrl = configuration.GetSection(GetEnvironment()).GetValue<string>("AccessTokenUrl");
             if (accessTokenUrl == null)
             {
                 ConsoleHelper.WriteError("Unable to get accesstoken url");
@@ -80,7 +80,7 @@ namespace RequestMiddleware.Cli.Services
 
         public bool UseInternalUrl()
         {
-            var useInternal = configuration.GetSection(GetEnviornment()).GetValue<string>("Internal");
+            var useInternal = configuration.GetSection(GetEnvironment()).GetValue<string>("Internal");
             if (useInternal == null)
             {
                 ConsoleHelper.WriteError("Unable to get Internal value");
@@ -91,7 +91,7 @@ namespace RequestMiddleware.Cli.Services
 
         public string? GetScope()
         {
-            var scope = configuration.GetSection(GetEnviornment()).GetValue<string>("Scope");
+            var scope = configuration.GetSection(GetEnvironment()).GetValue<string>("Scope");
             if (scope == null)
             {
                 ConsoleHelper.WriteError("Unable to get scope");

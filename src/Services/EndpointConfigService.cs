@@ -9,18 +9,18 @@ namespace RequestMiddleware.Cli.Services
     {
         private readonly IHttpRequestService httpRequestService;
         private readonly Configuration.SupplierAuthCredentials authCredentials;
-        private readonly string middlwareUrl;
+        private readonly string middlewareUrl;
 
         public EndpointConfigService(IConfigurationService configuration, IHttpRequestService httpRequestService)
         {
             this.httpRequestService = httpRequestService;
             authCredentials = configuration.GetAuthCredentials();
-            middlwareUrl = configuration.GetMiddlwareUrl();
+            middlewareUrl = configuration.GetMiddlewareUrl();
         }
         public async Task AddEndpointConfig(string endpoint, string json)
         {
-            var urlBuilder = middlwareUrl + "/" + authCredentials.Name + "/endpoints/" + endpoint + "/config";
-            var success = await httpRequestService.SendPutRequest(urlBuilder, json);
+            var url = middlewareUrl + "/" + authCredentials.Name + "/endpoints/" + endpoint + "/config";
+            var success = await httpRequestService.SendPutRequest(url, json);
             if (success)
             {
                 r.ConsoleHelper.WriteSuccess("Endpoint config have been successfully added.");
@@ -33,8 +33,8 @@ namespace RequestMiddleware.Cli.Services
 
         public async Task GetEndpointConfig(string endpoint)
         {
-            var urlBuilder = middlwareUrl + "/" + authCredentials.Name + "/endpoints/" + endpoint + "/config";
-            var result = await httpRequestService.SendGetRequest(urlBuilder);
+            var url = middlewareUrl + "/" + authCredentials.Name + "/endpoints/" + endpoint + "/config";
+            var result = await httpRequestService.SendGetRequest(url);
             if (result != null && result.IsSuccessStatusCode)
             {
                 r.ConsoleHelper.WriteSuccess(await result.Content.ReadAsStringAsync());
@@ -47,8 +47,8 @@ namespace RequestMiddleware.Cli.Services
 
         public async Task RemoveEndpointConfig(string endpoint)
         {
-            var urlBuilder = middlwareUrl + "/" + authCredentials.Name + "/endpoints/" + endpoint + "/config";
-            var result = await httpRequestService.SendDeleteRequest(urlBuilder);
+            var url = middlewareUrl + "/" + authCredentials.Name + "/endpoints/" + endpoint + "/config";
+            var result = await httpRequestService.SendDeleteRequest(url);
             if (result)
             {
                 r.ConsoleHelper.WriteSuccess("Endpoint config have been successfully removed.");

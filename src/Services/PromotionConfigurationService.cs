@@ -9,19 +9,19 @@ namespace RequestMiddleware.Cli.Services
     {
         public readonly IHttpRequestService httpRequestService;
         private readonly Configuration.SupplierAuthCredentials authCredentials;
-        private readonly string middlwareUrl;
+        private readonly string middlewareUrl;
         public PromotionConfigurationService(IConfigurationService configuration, IHttpRequestService httpRequestService)
         {
             this.httpRequestService = httpRequestService;
             authCredentials = configuration.GetAuthCredentials();
-            middlwareUrl = configuration.GetMiddlwareUrl();
+            middlewareUrl = configuration.GetMiddlewareUrl();
         }
 
         public async Task Promote(ConfigurationPromotionModel model)
         {
-            var urlBuilder = middlwareUrl + "/" + authCredentials.Name + "/promotion";
+            var url = middlewareUrl + "/" + authCredentials.Name + "/promotion";
             var json = JsonSerializer.Serialize(model);
-            var result = await httpRequestService.SendPostRequest(urlBuilder, json);
+            var result = await httpRequestService.SendPostRequest(url, json);
             if (result != null && result.IsSuccessStatusCode)
             {
                 ConsoleHelper.WriteSuccess("Promotion request has been successfully accepted.");

@@ -10,17 +10,17 @@ public class SandboxService : ISandboxService
 {
     public readonly IHttpRequestService httpRequestService;
     private readonly Configuration.SupplierAuthCredentials authCredentials;
-    private readonly string middlwareUrl;
+    private readonly string middlewareUrl;
     public SandboxService(IConfigurationService configuration, IHttpRequestService httpRequestService)
     {
         this.httpRequestService = httpRequestService;
         authCredentials = configuration.GetAuthCredentials();
-        middlwareUrl = configuration.GetMiddlwareUrl();
+        middlewareUrl = configuration.GetMiddlewareUrl();
     }
 
     public async Task SendSandboxRequest(string path, string endpoint, Configuration_Enums.SandboxResponseProperties[]? properties = null)
     {
-        string sendUrl = $"{middlwareUrl}/{authCredentials.Name}/endpoints/{endpoint}/sandbox";
+        string sendUrl = $"{middlewareUrl}/{authCredentials.Name}/endpoints/{endpoint}/sandbox";
         string errorMessage = $"Unable to get sendbox request for '{endpoint}'.";
 
         try

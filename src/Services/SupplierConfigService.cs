@@ -12,7 +12,7 @@ public class SupplierConfigService : ISupplierConfigService
 {
     private readonly IHttpRequestService httpRequestService;
     private readonly SupplierAuthCredentials authCredentials;
-    private readonly string middlwareUrl;
+    private readonly string middlewareUrl;
 
     /// <summary>
     /// Credentials and base URL are read once here, so changes to configuration after construction
@@ -22,14 +22,14 @@ public class SupplierConfigService : ISupplierConfigService
     {
         this.httpRequestService = httpRequestService;
         this.authCredentials = configuration.GetAuthCredentials();
-        this.middlwareUrl = configuration.GetMiddlwareUrl();
+        this.middlewareUrl = configuration.GetMiddlewareUrl();
     }
 
-    public async Task AddSuppierConfigs(string supplierConfig)
+    public async Task AddSupplierConfigs(string supplierConfig)
     {
         // The base URL is joined with a literal "/", so a trailing slash on the configured
         // middleware URL would produce a double slash in the path.
-        var url = this.middlwareUrl + "/" + this.authCredentials.Name + "/config";
+        var url = this.middlewareUrl + "/" + this.authCredentials.Name + "/config";
         // The config string is sent as-is with a JSON content type; it is not parsed or validated
         // locally, so malformed JSON is only caught by the middleware.
         var hasAdded = await this.httpRequestService.SendPutRequest(url, supplierConfig, "application/json");
@@ -43,9 +43,9 @@ public class SupplierConfigService : ISupplierConfigService
         }
     }
 
-    public async Task GetSuppierConfigs()
+    public async Task GetSupplierConfigs()
     {
-        var url = this.middlwareUrl + "/" + this.authCredentials.Name + "/config";
+        var url = this.middlewareUrl + "/" + this.authCredentials.Name + "/config";
         var response = await this.httpRequestService.SendGetRequest(url);
         // A null response is treated like a failed status, so both paths print the same error.
         if (response != null && response.IsSuccessStatusCode)
@@ -58,9 +58,9 @@ public class SupplierConfigService : ISupplierConfigService
         }
     }
 
-    public async Task RemoveSuppierConfigs()
+    public async Task RemoveSupplierConfigs()
     {
-        var url = this.middlwareUrl + "/" + this.authCredentials.Name + "/config";
+        var url = this.middlewareUrl + "/" + this.authCredentials.Name + "/config";
         var hasRemoved = await this.httpRequestService.SendDeleteRequest(url);
         if (hasRemoved)
         {
@@ -76,7 +76,7 @@ public class SupplierConfigService : ISupplierConfigService
     {
         // The endpoint name is interpolated without escaping, so a name containing "/" or "?"
         // changes the route.
-        var fullUrl = $"{this.middlwareUrl}/{this.authCredentials.Name}/endpoints/{endpoint}/config";
+        var fullUrl = $"{this.middlewareUrl}/{this.authCredentials.Name}/endpoints/{endpoint}/config";
         var supplierConfig = JsonSerializer.Serialize(new { Url = url.ToString() });
         var hasAdded = await this.httpRequestService.SendPutRequest(fullUrl, supplierConfig, "application/json");
         if (hasAdded)
@@ -91,7 +91,7 @@ public class SupplierConfigService : ISupplierConfigService
 
     public async Task GetSupplierEndpointConfig(string endpoint)
     {
-        var url = $"{this.middlwareUrl}/{this.authCredentials.Name}/endpoints/{endpoint}/config";
+        var url = $"{this.middlewareUrl}/{this.authCredentials.Name}/endpoints/{endpoint}/config";
         var response = await this.httpRequestService.SendGetRequest(url);
         if (response != null && response.IsSuccessStatusCode)
         {
@@ -105,7 +105,7 @@ public class SupplierConfigService : ISupplierConfigService
 
     public async Task RemoveSupplierEndpointConfig(string endpoint)
     {
-        var url = $"{this.middlwareUrl}/{this.authCredentials.Name}/endpoints/{endpoint}/config";
+        var url = $"{this.middlewareUrl}/{this.authCredentials.Name}/endpoints/{endpoint}/config";
         var hasRemoved = await this.httpRequestService.SendDeleteRequest(url);
         if (hasRemoved)
         {

@@ -10,20 +10,20 @@ public class SupplierCredentialsService : ISupplierCredentialsService
 {
    private readonly IHttpRequestService httpRequestService;
    private readonly SupplierAuthCredentials authCredentials;
-   private readonly string middlwareUrl;
+   private readonly string middlewareUrl;
 
     public SupplierCredentialsService(IConfigurationService configuration, IHttpRequestService httpRequestService)
     {
         // Credentials and base URL are captured at construction, as in the config service.
         this.authCredentials = configuration.GetAuthCredentials();
-        this.middlwareUrl = configuration.GetMiddlwareUrl();
+        this.middlewareUrl = configuration.GetMiddlewareUrl();
         this.httpRequestService = httpRequestService;
     }
 
-    public async Task AddSuppierCredentials(string supplierCredentials)
+    public async Task AddSupplierCredentials(string supplierCredentials)
     {
         // The route is the supplier name plus "/credentials".
-        var url = this.middlwareUrl + "/" + this.authCredentials.Name + "/credentials";
+        var url = this.middlewareUrl + "/" + this.authCredentials.Name + "/credentials";
         // The credentials string is forwarded unchanged as JSON; nothing is checked before
         // sending.
         var hasAdded = await this.httpRequestService.SendPutRequest(url, supplierCredentials, "application/json");

@@ -11,13 +11,13 @@ public class SupplierTemplateService : ISupplierTemplateService
 {
     private readonly IHttpRequestService httpRequestService;
     private readonly SupplierAuthCredentials supplierCredentials;
-    private readonly string middlwareUrl;
+    private readonly string middlewareUrl;
 
     public SupplierTemplateService(IHttpRequestService httpRequestService, IConfigurationService configuration)
     {
         this.httpRequestService = httpRequestService;
         this.supplierCredentials = configuration.GetAuthCredentials();
-        this.middlwareUrl = configuration.GetMiddlwareUrl();
+        this.middlewareUrl = configuration.GetMiddlewareUrl();
     }
 
     #region Request Template
@@ -145,7 +145,7 @@ public class SupplierTemplateService : ISupplierTemplateService
     /// </summary>
     private string GetUrl(string endpoint)
     {
-        return $"{this.middlwareUrl}/{this.supplierCredentials.Name}/endpoints/{endpoint}";
+        return $"{this.middlewareUrl}/{this.supplierCredentials.Name}/endpoints/{endpoint}";
     } 
     #endregion
 }
