@@ -4,7 +4,6 @@ using System;
 using System.Runtime.CompilerServices;
 using System.Text.Json;
 using System.Text.Json.Nodes;
-using Configuration = RequestMiddleware.Cli.Configuration;
 
 namespace RequestMiddleware.Cli;
 public static class Helper

@@ -5,7 +5,6 @@ using System.CommandLine.IO;
 using System.CommandLine.Parsing;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using JsonTextReader = Newtonsoft.Json.JsonTextReader;
 
 namespace RequestMiddleware.Cli.CommandBuilder;
 

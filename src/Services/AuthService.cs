@@ -3,7 +3,6 @@ using RequestMiddleware.Cli.Models;
 using System.Net.Http.Json;
 using System.IdentityModel.Tokens.Jwt;
 using RequestMiddleware.Cli.Configuration;
-using Configuration = RequestMiddleware.Cli.Configuration;
 using RequestMiddleware.Cli.Configuration.Enums;
 using System.Net.Http.Headers;
 

@@ -3,7 +3,6 @@ using Microsoft.Extensions.Configuration;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using RequestMiddleware.Cli.Configuration;
-using Configuration = RequestMiddleware.Cli.Configuration;
 using RequestMiddleware.Cli.Configuration.Enums;
 
 namespace RequestMiddleware.Cli.Services

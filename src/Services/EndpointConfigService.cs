@@ -1,14 +1,13 @@
 using Microsoft.Extensions.Configuration;
 using RequestMiddleware.Cli.Abstractions;
-using r = RequestMiddleware.Cli;
-using Configuration = RequestMiddleware.Cli.Configuration;
+using RequestMiddleware.Cli.Configuration;
 
 namespace RequestMiddleware.Cli.Services
 {
     public class EndpointConfigService : IEndpointConfigService
     {
         private readonly IHttpRequestService httpRequestService;
-        private readonly Configuration.SupplierAuthCredentials authCredentials;
+        private readonly SupplierAuthCredentials authCredentials;
         private readonly string middlewareUrl;
 
         public EndpointConfigService(IConfigurationService configuration, IHttpRequestService httpRequestService)
@@ -23,11 +22,11 @@ namespace RequestMiddleware.Cli.Services
             var success = await httpRequestService.SendPutRequest(url, json);
             if (success)
             {
-                r.ConsoleHelper.WriteSuccess("Endpoint config have been successfully added.");
+                ConsoleHelper.WriteSuccess("Endpoint config have been successfully added.");
             }
             else
             {
-                r.ConsoleHelper.WriteError("Unable to add endpoint config.");
+                ConsoleHelper.WriteError("Unable to add endpoint config.");
             }
         }
 
@@ -37,11 +36,11 @@ namespace RequestMiddleware.Cli.Services
             var result = await httpRequestService.SendGetRequest(url);
             if (result != null && result.IsSuccessStatusCode)
             {
-                r.ConsoleHelper.WriteSuccess(await result.Content.ReadAsStringAsync());
+                ConsoleHelper.WriteSuccess(await result.Content.ReadAsStringAsync());
             }
             else
             {
-                r.ConsoleHelper.WriteError("Unable to get endpoint");
+                ConsoleHelper.WriteError("Unable to get endpoint");
             }
         }
 
@@ -51,11 +50,11 @@ namespace RequestMiddleware.Cli.Services
             var result = await httpRequestService.SendDeleteRequest(url);
             if (result)
             {
-                r.ConsoleHelper.WriteSuccess("Endpoint config have been successfully removed.");
+                ConsoleHelper.WriteSuccess("Endpoint config have been successfully removed.");
             }
             else
             {
-                r.ConsoleHelper.WriteError("Unable to remove endpoint config.");
+                ConsoleHelper.WriteError("Unable to remove endpoint config.");
             }
         }
     }

@@ -1,14 +1,14 @@
 using RequestMiddleware.Cli.Abstractions;
 using RequestMiddleware.Cli.Models;
 using System.Text.Json;
-using Configuration = RequestMiddleware.Cli.Configuration;
+using RequestMiddleware.Cli.Configuration;
 
 namespace RequestMiddleware.Cli.Services
 {
     public class PromotionConfigurationService : IPromotionConfigurationService
     {
         public readonly IHttpRequestService httpRequestService;
-        private readonly Configuration.SupplierAuthCredentials authCredentials;
+        private readonly SupplierAuthCredentials authCredentials;
         private readonly string middlewareUrl;
         public PromotionConfigurationService(IConfigurationService configuration, IHttpRequestService httpRequestService)
         {

@@ -1,15 +1,14 @@
 using RequestMiddleware.Cli.Abstractions;
 using System.Text.Json;
-using r = RequestMiddleware.Cli;
-using Configuration = RequestMiddleware.Cli.Configuration;
-using Configuration_Enums = RequestMiddleware.Cli.Configuration.Enums;
+using RequestMiddleware.Cli.Configuration;
+using RequestMiddleware.Cli.Configuration.Enums;
 using System.Text.Json.Nodes;
 
 namespace RequestMiddleware.Cli.Services;
 public class SandboxService : ISandboxService
 {
     public readonly IHttpRequestService httpRequestService;
-    private readonly Configuration.SupplierAuthCredentials authCredentials;
+    private readonly SupplierAuthCredentials authCredentials;
     private readonly string middlewareUrl;
     public SandboxService(IConfigurationService configuration, IHttpRequestService httpRequestService)
     {
@@ -18,7 +17,7 @@ public class SandboxService : ISandboxService
         middlewareUrl = configuration.GetMiddlewareUrl();
     }
 
-    public async Task SendSandboxRequest(string path, string endpoint, Configuration_Enums.SandboxResponseProperties[]? properties = null)
+    public async Task SendSandboxRequest(string path, string endpoint, SandboxResponseProperties[]? properties = null)
     {
         string sendUrl = $"{middlewareUrl}/{authCredentials.Name}/endpoints/{endpoint}/sandbox";
         string errorMessage = $"Unable to get sendbox request for '{endpoint}'.";
@@ -61,7 +60,7 @@ public class SandboxService : ISandboxService
         await File.WriteAllTextAsync(responseFileUrl, content);
         ConsoleHelper.WriteSuccess($"'{endpoint}' sandbox response added in {responseFileUrl} file.");
     }
-    private void ShowPropertyValues(string content, Configuration_Enums.SandboxResponseProperties[] properties)
+    private void ShowPropertyValues(string content, SandboxResponseProperties[] properties)
     {
         string json = content;
         var node = JsonNode.Parse(json, new JsonNodeOptions { PropertyNameCaseInsensitive = true });
