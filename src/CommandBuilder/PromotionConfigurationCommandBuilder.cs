@@ -19,17 +19,17 @@ public class PromotionConfigurationCommandBuilder
 
     public Command AddPromotionCommand()
     {
-        var allConfigsOption = new Option<bool>("--all-configurations", "If true will move all endpoints' configuration from Integration to Production.");
-        var allTemplatesOption = new Option<bool>("--all-templates", "If true will move all endpoints' request/response/error templates from Integration to Production.");
-        var vendorConfigOption = new Option<bool>("--vendor-configuration", "If true will move vendor configuration from Integration to Production.");
+        var allConfigsOption = new Option<bool>("--all-configurations", OptionDescriptions.ALL_CONFIGURATIONS);
+        var allTemplatesOption = new Option<bool>("--all-templates", OptionDescriptions.ALL_TEMPLATES);
+        var vendorConfigOption = new Option<bool>("--vendor-configuration", OptionDescriptions.VENDOR_CONFIGURATION);
 
         // Without --include-endpoint, --include-request, --include-response or --include-error, a
         // named endpoint has nothing selected to move.
-        var endpointOption = new Option<string>("--endpoint", "Specifies which <endpoint>'s configuration and templates to move from Integration to Production.");
-        var includeEndpointOption = new Option<bool>("--include-endpoint", "If true will move specified <endpoint>'s configuration from Integration to Production.");
-        var includeRequestOption = new Option<bool>("--include-request", "If true will move specified <endpoint>'s request template from Integration to Production.");
-        var includeResponseOption = new Option<bool>("--include-response", "If true will move specified <endpoint>'s response template from Integration to Production.");
-        var includeErrorOption = new Option<bool>("--include-error", "If true will move specified <endpoint>'s error template from Integration to Production.");
+        var endpointOption = new Option<string>("--endpoint", OptionDescriptions.ENDPOINT);
+        var includeEndpointOption = new Option<bool>("--include-endpoint", OptionDescriptions.INCLUDE_ENDPOINT);
+        var includeRequestOption = new Option<bool>("--include-request", OptionDescriptions.INCLUDE_REQUEST);
+        var includeResponseOption = new Option<bool>("--include-response", OptionDescriptions.INCLUDE_RESPONSE);
+        var includeErrorOption = new Option<bool>("--include-error", OptionDescriptions.INCLUDE_ERROR);
 
         var command = new Command("promote");
         command.Add(allConfigsOption);

@@ -19,7 +19,7 @@ public class SandboxCommandBuilderService
 
     public Command AddSandboxCommand()
     {
-        Option<string> pathOption = new("--path", "Specifies the directory where sandbox request body templates are located in your machine.")
+        Option<string> pathOption = new("--path", OptionDescriptions.SANDBOX_PATH)
         {
             IsRequired = true,
         };
@@ -31,7 +31,7 @@ public class SandboxCommandBuilderService
 
         // The help text lists every SandboxResponseProperties value, so new enum members appear
         // automatically.
-        Option<SandboxResponseProperties[]> propertiesOption = new("--properties", $"Specifies which properties from sandbox response body to show.\nValid properties are: \n<{string.Join('|', Enum.GetValues<SandboxResponseProperties>())}>")
+        Option<SandboxResponseProperties[]> propertiesOption = new("--properties", OptionDescriptions.SANDBOX_PROPERTIES + $"<{string.Join('|', Enum.GetValues<SandboxResponseProperties>())}>")
         {
             AllowMultipleArgumentsPerToken = true,
         };

@@ -1,3 +1,4 @@
+using RequestMiddleware.Cli.Configuration;
 using RequestMiddleware.Cli.Abstractions;
 using RequestMiddleware.Cli.Models;
 using System.CommandLine;
@@ -75,7 +76,7 @@ namespace RequestMiddleware.Cli.CommandBuilder
                 {
                     Observables = new ObservableData
                     {
-                        AuthenticationKind = "GlobalBasic",
+                        AuthenticationKind = Constants.BasicAuthenticationKind,
                         ApplicableHosts = hosts
                     },
                     Secrets = new BasicValues
@@ -111,7 +112,7 @@ namespace RequestMiddleware.Cli.CommandBuilder
                 {
                     Observables = new ObservableData
                     {
-                        AuthenticationKind = "ApiKey",
+                        AuthenticationKind = Constants.ApiKeyAuthenticationKind,
                         ApplicableHosts = hosts
                     },
                     Secrets = new ApiKeyValues
@@ -150,7 +151,7 @@ namespace RequestMiddleware.Cli.CommandBuilder
                 {
                     Observables = new ObservableData
                     {
-                        AuthenticationKind = "OAuthClientCredentialsBasicBearer",
+                        AuthenticationKind = Constants.OAuth2AuthenticationKind,
                         ApplicableHosts = hosts
                     },
                     Secrets = new OAuth2Values
@@ -195,7 +196,7 @@ namespace RequestMiddleware.Cli.CommandBuilder
                 {
                     Observables = new ObservableData
                     {
-                        AuthenticationKind = "OAuth2AuthorizationCode",
+                        AuthenticationKind = Constants.OAuth2AuthorizationCode,
                         ApplicableHosts = hosts
                     },
                     Secrets = new OAuth2Values

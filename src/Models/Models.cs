@@ -1,3 +1,4 @@
+using RequestMiddleware.Cli.Configuration;
 using System;
 using System.Text.Json.Serialization;
 
@@ -19,7 +20,7 @@ namespace RequestMiddleware.Cli.Models
         /// Only this initializer marks code-flow configs; an OAuth2Authentication built without
         /// Kind carries the client-credentials kind instead.
         /// </summary>
-        public OAuth2Authentication Authentication { get; set; } = new OAuth2Authentication() { Kind = "OAuth2AuthorizationCode" };
+        public OAuth2Authentication Authentication { get; set; } = new OAuth2Authentication() { Kind = Constants.OAuth2AuthorizationCode };
     }
     
     /// <summary>
@@ -31,7 +32,7 @@ namespace RequestMiddleware.Cli.Models
         public string Kind
         {
             get;set;
-        } = "OAuthClientCredentialsBasicBearer";
+        } = Constants.OAuth2AuthenticationKind;
         /// <summary>
         /// default! only silences nullable warnings; the array stays null when the input omits it.
         /// </summary>
@@ -59,7 +60,7 @@ namespace RequestMiddleware.Cli.Models
 
     public record ApiKeyAuthentication
     {
-        public string Kind { get; set; } = "ApiKey";
+        public string Kind { get; set; } = Constants.ApiKeyAuthenticationKind;
         public ApiKeyValueMappings[] ValueMappings { get; set; } = default!;
     }
 

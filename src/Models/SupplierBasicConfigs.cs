@@ -1,3 +1,5 @@
+using RequestMiddleware.Cli.Configuration;
+
 namespace RequestMiddleware.Cli.Models;
 
 public record SupplierBasicConfigs
@@ -12,7 +14,7 @@ public record BasicAuthentication
 	/// <summary>
 	/// Kind is GlobalBasic unless the input supplies another value.
 	/// </summary>
-	public string Kind { get; set; } = "GlobalBasic";
+	public string Kind { get; set; } = Constants.BasicAuthenticationKind;
 
 	/// <summary>
 	/// Unlike Kind, this has no real default and stays null if not supplied.

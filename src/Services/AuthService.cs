@@ -64,7 +64,7 @@ namespace RequestMiddleware.Cli.Services
             var accessToken = AesHelper.Decrypt(supplier.AccessToken);
             if (string.IsNullOrEmpty(accessToken))
             {
-                return "Unauthorized access. Please add or reconfigure clientId, clientSecret or apiKey using 'auth-credentials' command.";
+                return Constants.UNAUTHORIZED_ERROR;
             }
             var jwt = new JwtSecurityToken(accessToken);
             bool isTokenInvalid = DateTime.UtcNow > jwt.ValidTo;

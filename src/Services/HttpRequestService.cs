@@ -1,3 +1,4 @@
+using RequestMiddleware.Cli.Configuration;
 using RequestMiddleware.Cli.Abstractions;
 using System.Net;
 using System.Text;
@@ -35,7 +36,7 @@ namespace RequestMiddleware.Cli.Services
                 response = await requestFunc(httpClient);
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    ConsoleHelper.WriteError("Unauthorized access. Please add or reconfigure clientId, clientSecret or apiKey using 'auth-credentials' command.");
+                    ConsoleHelper.WriteError(Constants.UNAUTHORIZED_ERROR);
                 }
             }
             return response;

@@ -24,7 +24,7 @@ public class SandboxService : ISandboxService
 
         try
         {
-            string reqFileUrl = Path.Combine(path, endpoint, "Sandbox_Request.json");
+            string reqFileUrl = Path.Combine(path, endpoint, FileNames.SANDBOX_REQUEST_FILE_NAME);
             if (!File.Exists(reqFileUrl))
             {
                 ConsoleHelper.WriteError($"{errorMessage} Cannot locate the file {reqFileUrl}.");
@@ -56,7 +56,7 @@ public class SandboxService : ISandboxService
     }
     private async Task WriteIntoFile(string path, string endpoint, string content)
     {
-        var responseFileUrl = Path.Combine(path, endpoint, "Sandbox_Response.json");
+        var responseFileUrl = Path.Combine(path, endpoint, FileNames.SANDBOX_RESPONSE_FILE_NAME);
         await File.WriteAllTextAsync(responseFileUrl, content);
         ConsoleHelper.WriteSuccess($"'{endpoint}' sandbox response added in {responseFileUrl} file.");
     }

@@ -26,18 +26,18 @@ public class SupplierTemplateService : ISupplierTemplateService
         var url = this.GetUrl(endpoint) + "/request-template";
         // The file is expected at <base>/<endpoint>/Request.liquid, for example
         // "tpl/search/Request.liquid".
-        var path = Path.Combine(fileUrl, endpoint, "Request.liquid");
-        await this.AddTemplateData(url, endpoint, path, "request");
+        var path = Path.Combine(fileUrl, endpoint, FileNames.REQUEST_FILE_NAME);
+        await this.AddTemplateData(url, endpoint, path, Constants.REQUEST);
     }
     public async Task GetRequestTemplate(string endpoint)
     {
         var url = GetUrl(endpoint) + "/request-template";
-        await this.GetTemplateData(url, endpoint, "request");
+        await this.GetTemplateData(url, endpoint, Constants.REQUEST);
     }
     public async Task DeleteRequestTemplate(string endpoint)
     {
         var url = GetUrl(endpoint) + "/request-template";
-        await this.DeleteTemplateData(url, endpoint, "request");
+        await this.DeleteTemplateData(url, endpoint, Constants.REQUEST);
     }
     #endregion 
 
@@ -45,19 +45,19 @@ public class SupplierTemplateService : ISupplierTemplateService
     public async Task AddResponseTemplate(string endpoint, string fileUrl)
     {
         var url = this.GetUrl(endpoint) + "/response-template";
-        var path = Path.Combine(fileUrl, endpoint, "Response.liquid");
-        await this.AddTemplateData(url, endpoint, path, "response");
+        var path = Path.Combine(fileUrl, endpoint, FileNames.RESPONSE_FILE_NAME);
+        await this.AddTemplateData(url, endpoint, path, Constants.RESPONSE);
     }
     public async Task GetResponseTemplate(string endpoint)
     {
         var url = this.GetUrl(endpoint) + "/response-template";
-        await this.GetTemplateData(url, endpoint, "response");
+        await this.GetTemplateData(url, endpoint, Constants.RESPONSE);
     }
 
     public async Task DeleteResponseTemplate(string endpoint)
     {
         var url = this.GetUrl(endpoint) + "/response-template";
-        await this.DeleteTemplateData(url, endpoint, "response");
+        await this.DeleteTemplateData(url, endpoint, Constants.RESPONSE);
     }
     #endregion 
 
@@ -68,18 +68,18 @@ public class SupplierTemplateService : ISupplierTemplateService
         var url = this.GetUrl(endpoint) + "/error-response-template";
         // The error template comes from the shared <base>/Error/Error.liquid for every endpoint,
         // unlike the request and response templates.
-        var path = Path.Combine(fileUrl, "Error", "Error.liquid");
-        await this.AddTemplateData(url, endpoint, path, "error response");
+        var path = Path.Combine(fileUrl, FileNames.ERROR_FOLDER_NAME, FileNames.ERROR_FILE_NAME);
+        await this.AddTemplateData(url, endpoint, path, Constants.ERROR);
     }
     public async Task GetErrorResponseTemplate(string endpoint)
     {
         var url = this.GetUrl(endpoint) + "/error-response-template";
-        await this.GetTemplateData(url, endpoint, "error response");
+        await this.GetTemplateData(url, endpoint, Constants.ERROR);
     }
     public async Task DeleteErrorResponseTemplate(string endpoint)
     {
         var url = this.GetUrl(endpoint) + "/error-response-template";
-        await this.DeleteTemplateData(url, endpoint, "error response");
+        await this.DeleteTemplateData(url, endpoint, Constants.ERROR);
     }
     #endregion
 
