@@ -30,10 +30,9 @@ private static async Task<int> Main(string[] args)
         {
             // Environment variables are added last, so REQUESTMIDDLEWARE_-prefixed values override
             // the file; the prefix is stripped from key names.
-            IConfigurationRoot configurationRoot = builder.SetBasePath(baseDirectory)
+            builder.SetBasePath(baseDirectory)
                 .AddJsonFile(configFileName, optional: false)
-                .AddEnvironmentVariables(prefix: "REQUESTMIDDLEWARE_")
-                .Build();
+                .AddEnvironmentVariables(prefix: "REQUESTMIDDLEWARE_");
         });
 
         builder.ConfigureServices((hostContext, services) =>
@@ -47,7 +46,7 @@ private static async Task<int> Main(string[] args)
             services.AddTransient<IConfigurationService>(c =>
             {
                 // The service gets the same file path the settings were loaded from.
-                return new ConfigurationService(hostContext.Configuration, Path.Combine(baseDirectory, configFileName));
+                return new ConfigurationService(hostContext.Configuration, configFilePath);
             });
             services.AddTransient<ISupplierConfigService, SupplierConfigService>();
             services.AddTransient<IEndpointConfigService, EndpointConfigService>();

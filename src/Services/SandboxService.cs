@@ -62,8 +62,7 @@ public class SandboxService : ISandboxService
     }
     private void ShowPropertyValues(string content, SandboxResponseProperties[] properties)
     {
-        string json = content;
-        var node = JsonNode.Parse(json, new JsonNodeOptions { PropertyNameCaseInsensitive = true });
+        var node = JsonNode.Parse(content, new JsonNodeOptions { PropertyNameCaseInsensitive = true });
         foreach (var property in properties)
         {
             string propertyName = property.ToString();
